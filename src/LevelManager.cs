@@ -91,6 +91,8 @@ public class LevelManager : MonoBehaviour {
         DebugPanel.LogText("LevelManager Start()");
         MovieManager.RegisterLevelManager(this);
         GameManager.RegisterLevelManager(this);
+        MainCameraSingleton.RegisterAsEventCamera(gameplayCanvas);
+        TouchProxy.SetCurrentRaycaster(gameplayCanvas.GetComponent<GraphicRaycaster>());
 
         curHP = maxHP;
 
@@ -107,7 +109,7 @@ public class LevelManager : MonoBehaviour {
         clockTick = SoundClipManager.GetSoundClip("ClockTickEcho");
         airRaidSound = SoundClipManager.GetSoundClip("AirRaidSiren");
 
-        if(damageClock && GlobalGameSettings.noDamageMode == true) {
+        if(damageClock && GlobalGameSettings.noDamageMode == 1) {
             damageClock.SetActive(false);
         }
 
@@ -175,6 +177,7 @@ public class LevelManager : MonoBehaviour {
 
     private void OnDestroy() {
         MovieManager.DeregisterLevelManager();
+        TouchProxy.ClearCurrentRaycaster();
     }
 
     private void ConfigureLevelLayout() {
@@ -496,7 +499,7 @@ public class LevelManager : MonoBehaviour {
 
         // In no-damage mode a failure only plays its sound; health, fail count and streak stay
         // unchanged.
-        if(GlobalGameSettings.noDamageMode == true) {
+        if(GlobalGameSettings.noDamageMode == 1) {
             return;
         }
 

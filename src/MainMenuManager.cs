@@ -25,7 +25,7 @@ public class MainMenuManager : MonoBehaviour {
             MovieManager.PlayMovie("OpeningTitlesMovieData");
         }
         else {
-            MusicManager.PlayMusic("TitleScreen");
+            MusicManager.PlayMusic("TitleScreen", true);
         }
     }
 	

@@ -505,7 +505,7 @@ public class MovieManager : MonoBehaviour
 
     void ProcessMovieCutsceneEvent(MovieCutsceneEvent cEvent)
     {
-
+        GameObject.FindGameObjectWithTag("CutsceneManager").GetComponent<CutsceneManager>().ProcessCutsceneEvent(cEvent.cutsceneEvent);
     }
 
 

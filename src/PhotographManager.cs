@@ -41,7 +41,7 @@ public class PhotographManager : MonoBehaviour
             this.photoPanel.SetState(OnscreenOffscreenState.OFFSCREEN);
         }
 
-        if (pe.enterOrExit == PhotoState.ENTER)
+        if (pe.enterOrExit == EnterExit.ENTER)
         {
             this.photoPanel.SetImage(SpriteManager.GetPhotograph(pe.photographName));
             this.photoPanel.SetState(OnscreenOffscreenState.ONSCREEN);

@@ -1,0 +1,5 @@
+public class LevelData
+{
+    public LevelLayout levelLayout;
+    public LevelEvent[] levelEvents;
+}
