@@ -393,10 +393,10 @@ public class LevelManager : MonoBehaviour {
         // Removes the global speed factor folded into waveTime in Update.
         float modifiedTime = waveTime / GlobalGameSettings.gameSpeedMultiplier;
 
-        // Nothing is processed while a movie plays; calls and movies otherwise start on time.
+        // Nothing is processed while a movie plays; calls, movies and prefabs otherwise start on time.
         bool isReady = (modifiedTime > levelEvent.eventTime) && (MovieManager.MovieInProgress()==false);
         if(isReady) {
-            if (levelEvent is CallEvent || levelEvent is MovieEvent) {
+            if (levelEvent is CallEvent || levelEvent is MovieEvent || levelEvent is PrefabEvent) {
                 return true;
             } else if((levelEvent is CutsceneEvent || levelEvent is CheckpointEvent) && 
                 orderManager.GetActiveOrderCount() == 0 && hasLost==false && newestDamageClockCR == null) {

@@ -69,12 +69,9 @@ namespace UnityEngine.UI
         /// <summary>Active graphics under a point that take raycasts, topmost first; on one canvas when given.</summary>
         internal static List<Graphic> Hits(Vector2 point, Canvas only)
         {
-            List<Transform> order = Engine.DrawOrder();
-            return order.SelectMany(t => t.gameObject.components.OfType<Graphic>())
+            return Engine.DrawOrder().SelectMany(t => t.gameObject.components.OfType<Graphic>())
                 .Where(g => g.enabled && g.raycastTarget && g.transform is RectTransform rt && rt.Contains(point))
-                .Where(g => only == null || g.canvas == only)
-                .Select((g, i) => (g, i)).OrderByDescending(x => x.g.canvas ? x.g.canvas.sortingOrder : 0).ThenByDescending(x => x.i)
-                .Select(x => x.g).ToList();
+                .Where(g => only == null || g.canvas == only).Reverse().ToList();
         }
     }
 
