@@ -78,9 +78,9 @@ public static class MenuScenes
         Common();
         Transform canvas = CanvasObj("StartCanvas", 0).transform;
         StartScreenManager ssm = new GameObject("StartScreenManager").AddComponent<StartScreenManager>();
-        Btn("OpenLevelSelect", canvas, 640, 400, ssm.OpenLevelSelect);
-        Btn("ShowCredits", canvas, 640, 340, ssm.ShowCredits);
-        Btn("Quit", canvas, 640, 280, ssm.QuitGame);
+        Btn("OpenLevelSelect", canvas, 200, 400, ssm.OpenLevelSelect);
+        Btn("ShowCredits", canvas, 200, 340, ssm.ShowCredits);
+        Btn("Quit", canvas, 200, 280, ssm.QuitGame);
         ssm.levelSelectPanel = Img("LevelSelectPanel", canvas, 640, 360, 500, 400, "Panel").gameObject;
         LevelSelectButton play = Btn("PlayMainLevel", ssm.levelSelectPanel.transform, 0, 50, () => { }).gameObject.AddComponent<LevelSelectButton>();
         play.levelFilename = "MainLevel";

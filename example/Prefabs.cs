@@ -54,6 +54,7 @@ public static class Prefabs
         Image img = Img("CallDot", null, 0, 0, 24, 24, "CallDot");
         CallDot dot = img.gameObject.AddComponent<CallDot>();
         dot.img = img;
+        dot.speed = 300f;
         dot.distortionParticles = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {

@@ -247,7 +247,7 @@ public class LevelManager : MonoBehaviour {
     public void TogglePause() {
         DebugPanel.LogText("TogglePause()");
         // Player pauses also freeze animations and darken the screen.
-        SetPaused(!levelPaused, false, true);
+        SetPaused(!levelPaused, true, true);
     }
 
     public static void SetSoftPaused(bool b) {

@@ -71,6 +71,8 @@ public class TextBox : MonoBehaviour
                 if (Input.anyKeyDown) break;
                 yield return null;
             }
+            // The press that ended the line is not seen by what comes next.
+            yield return null;
         }
     }
 
