@@ -196,7 +196,7 @@ public static class LevelScene
         t.connectorHole2 = Hole(name + "_Out", parent, 700, y);
         Partners(t.connectorHole1, t.connectorHole2);
         t.maxCharges = charges;
-        t.fullRechargeTime = 6f;
+        t.fullRechargeTime = 10f;
         t.chargeLights = new Animator[charges];
         for (int i = 0; i < charges; i++)
         {

@@ -28,9 +28,10 @@ public abstract class Harness
     }
 
     /// <summary>A new run entering MainLevel with a level script; events given as JSON run on a test script.</summary>
-    protected LevelManager Level(string script, string layout = "LAYOUT_4", int checkpoint = -1)
+    protected LevelManager Level(string script, string layout = "LAYOUT_4", int checkpoint = -1, Action setup = null)
     {
         NewRun("GameOver");
+        setup?.Invoke();
         foreach (var movie in movies) Resources.Register("MovieData/" + movie.Key, new TextAsset(movie.Value.Replace('\'', '"')));
         if (script.StartsWith("["))
         {
@@ -47,6 +48,9 @@ public abstract class Harness
     protected static string Call(float t, string caller, string recipient, int distortion = 0, bool magenta = false, bool cyan = false) =>
         $"{{'$type':'CallEvent, Assembly-CSharp','eventTime':{t},'callOrder':{{'caller':'{caller}','recipient':'{recipient}'," +
         $"'distortionLevel':{distortion},'wantsMagentaModifier':{magenta.ToString().ToLower()},'wantsCyanModifier':{cyan.ToString().ToLower()}}}}}";
+
+    /// <summary>An event far off, so that the level is not won while calls wait behind a busy character.</summary>
+    protected static readonly string Hold = Event("PrefabEvent", 999, ",'prefabName':'AlarmLight'");
 
     protected static string Event(string type, float t, string fields = "") =>
         $"{{'$type':'{type}, Assembly-CSharp','eventTime':{t}{fields}}}";

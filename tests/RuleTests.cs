@@ -1,0 +1,345 @@
+// The rules and error paths the jobs rest on, grouped by part.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CallDotRules : Harness
+{
+    [Fact]
+    public void WrongRecipientFailsAndTurnsTheClock()
+    {
+        Level("[" + Call(1, "NIXON", "STALIN") + "]");
+        WireNixonTo("LENIN");
+        Wait(9);
+        Assert.Equal(0, Completed);
+        Assert.Equal(1, Failed);
+        Assert.Equal(315, ClockTurn, 1);
+        Assert.Equal(OrderState.FAILED, Private<System.Collections.Generic.List<Order>>(Orders, "failedOrders")[0].curState);
+    }
+
+    [Fact]
+    public void DistortionLeftFails()
+    {
+        Level("[" + Call(1, "NIXON", "STALIN", 1) + "]");
+        WireNixonTo("STALIN");
+        Wait(9);
+        Assert.Equal(1, Failed);
+    }
+
+    [Fact]
+    public void WantedModifiersMustBeOnAtArrival()
+    {
+        Level("[" + Call(1, "NIXON", "STALIN", magenta: true) + "," + Call(1, "NIXON", "STALIN", cyan: true) + "," + Call(1, "NIXON", "STALIN", magenta: true, cyan: true) + "," + Hold + "]");
+        WireNixonTo("STALIN");
+        Wait(8);
+        Assert.Equal(1, Failed);
+        Do("click CyanSwitch", "wait 7");
+        Assert.Equal(1, Completed);
+        Do("press MagentaButton", "wait 7", "release");
+        Assert.Equal(2, Completed);
+        Assert.Equal(1, Failed);
+    }
+
+    [Fact]
+    public void LooseFarEndFails()
+    {
+        Level("[" + Call(1, "NIXON", "STALIN") + "]");
+        Do("drag Wire1End1 Caller_NIXON", "drag Wire1End2 MagentaButton", "wait 8");
+        Assert.Equal(1, Failed);
+    }
+
+    [Fact]
+    public void LiftingTheWireUnderTheDotFailsTheCallOnce()
+    {
+        Level("[" + Call(1, "NIXON", "STALIN") + "," + Call(1, "NIXON", "STALIN") + "," + Hold + "]");
+        WireNixonTo("STALIN");
+        Wait(3);
+        Do("press Wire1End2");
+        Assert.Equal(1, Failed);
+        Do("release", "wait 2.5");
+        Assert.Same(Get<ConnectorHole>("HoleA2"), Get<WireEnd>("Wire1End2").curConnectedHole);
+        Assert.Single(Object.FindObjectsOfType<CallDot>());
+        // Popping the end out of its hole loses the call through Die twice in one frame.
+        Do("drag Wire3End1 HoleA2");
+        Assert.Equal(2, Failed);
+        Wait(2.5f);
+        Assert.Equal(270, ClockTurn, 1);
+        Assert.Empty(Get<Wire>("Wire1").myDots);
+    }
+
+    [Fact]
+    public void NoDamageModeCostsNoHealth()
+    {
+        LevelManager lm = Level("[" + Call(1, "NIXON", "STALIN") + "]", setup: () => GlobalGameSettings.noDamageMode = 1);
+        Assert.Null(GameObject.Find("DamageClock"));
+        WireNixonTo("LENIN");
+        Wait(9);
+        Assert.Equal(1, Failed);
+        Assert.Equal(3, Private<int>(lm, "curHP"));
+        Assert.Equal(0, Private<LevelManager.LevelResults>(lm, "curLevelResults").numCallsFailed);
+    }
+}
+
+public class OrderRules : Harness
+{
+    [Fact]
+    public void OrdersWaitForAFreeSlot()
+    {
+        Level("[" + Call(1, "NIXON", "STALIN") + "," + Call(1, "REAGAN", "LENIN") + "," + Call(1, "LINCOLN", "PUTIN") + "," + Call(1, "ROOSEVELT", "RASPUTIN") + "]");
+        Wait(2);
+        Assert.Equal(3, Orders.GetActiveOrderCount());
+        Orders.GetQueuedOrders(out var queued);
+        Assert.Equal(CharacterEnum.ROOSEVELT, queued.Single().caller);
+    }
+
+    [Fact]
+    public void ABusyCharacterHoldsBackTheOrdersBehindIt()
+    {
+        Level("[" + Call(1, "NIXON", "STALIN") + "," + Call(1, "NIXON", "LENIN") + "," + Call(1, "REAGAN", "PUTIN") + "]");
+        Wait(2);
+        Assert.Equal(1, Orders.GetActiveOrderCount());
+        Orders.GetQueuedOrders(out var queued);
+        Assert.Equal(new[] { CharacterEnum.LENIN, CharacterEnum.PUTIN }, queued.Select(o => o.recipient));
+    }
+}
+
+public class LevelEventRules : Harness
+{
+    const string Wave = "[{'$type':'WaveSeparatorEvent, Assembly-CSharp','eventTime':0,'timeToNextWave':3},{'$type':'PrefabEvent, Assembly-CSharp','eventTime':1,'prefabName':'AlarmLight'}]";
+
+    [Fact]
+    public void AWaveSeparatorDelaysTheNextWaveAndTheSpeedButtonHastensIt()
+    {
+        Level(Wave);
+        Wait(3.7f);
+        Assert.Null(GameObject.Find("AlarmLight(Clone)"));
+        Wait(0.5f);
+        Assert.NotNull(GameObject.Find("AlarmLight(Clone)"));
+
+        Level(Wave);
+        Do("press SpeedButton", "wait 1.5");
+        Assert.NotNull(GameObject.Find("AlarmLight(Clone)"));
+    }
+
+    [Fact]
+    public void CheckpointsAreCountedAndALevelStartsAfterOne()
+    {
+        string script = "[" + Event("CheckpointEvent", 0) + "," + Event("PrefabEvent", 1, ",'prefabName':'AlarmLight'") + ","
+            + Event("CheckpointEvent", 1.5f) + "," + Call(2, "NIXON", "STALIN") + "]";
+        Level(script);
+        Wait(1.2f);
+        Assert.Equal(0, GameManager.GetCurrentStartCheckpointIndex());
+        Assert.NotNull(GameObject.Find("AlarmLight(Clone)"));
+        Wait(0.5f);
+        Assert.Equal(1, GameManager.GetCurrentStartCheckpointIndex());
+
+        Level(script, checkpoint: 1);
+        Wait(1.2f);
+        Assert.Null(GameObject.Find("AlarmLight(Clone)"));
+        Wait(1);
+        Assert.Equal(1, Orders.GetActiveOrderCount());
+        Assert.Equal(1, GameManager.GetCurrentStartCheckpointIndex());
+    }
+
+    [Fact]
+    public void VictoryWaitsForTheCutsceneAndResetsTheCheckpoint()
+    {
+        LevelManager lm = Level("[" + Event("CheckpointEvent", 0) + "," + Event("CutsceneEvent", 0.5f,
+            ",'cutsceneSubEvents':[{'$type':'DialogueEvent, Assembly-CSharp','lines':[{'speakerChar':'JFK','dLine':'Hold on.'}]}]") + "]");
+        Wait(3);
+        Assert.False(Private<LevelManager.LevelResults>(lm, "curLevelResults").levelCompleted);
+        Do("key", "wait 0.1");
+        Assert.True(Private<LevelManager.LevelResults>(lm, "curLevelResults").levelCompleted);
+        Assert.Equal(-1, GameManager.GetCurrentStartCheckpointIndex());
+        Wait(3.1f);
+        Assert.Equal("MainMenu", Engine.currentScene);
+    }
+
+    [Fact]
+    public void VictoryWaitsForTheMovie()
+    {
+        Movie("Short", "{'skipType':'NOT_SKIPPABLE','subEvents':[{'$type':'MovieTextEvent, Assembly-CSharp','startTime':0,'totalDuration':3,'text':'Wait'}]}");
+        LevelManager lm = Level("[" + Event("MovieEvent", 0, ",'movieDataName':'Short'") + "]");
+        Wait(2.5f);
+        Assert.False(Private<LevelManager.LevelResults>(lm, "curLevelResults").levelCompleted);
+        Wait(1);
+        Assert.True(Private<LevelManager.LevelResults>(lm, "curLevelResults").levelCompleted);
+    }
+
+    [Fact]
+    public void ThreeFailsEndTheLevelAtGameOverKeepingTheCheckpoint()
+    {
+        Level("[" + Event("CheckpointEvent", 0) + "," + string.Join(",", Enumerable.Repeat(Call(1, "NIXON", "STALIN"), 3)) + "," + Hold + "]");
+        WireNixonTo("LENIN");
+        Wait(20);
+        Assert.Equal(3, Failed);
+        Assert.Equal(225, ClockTurn, 1);
+        Assert.False(Get<LevelManager>("LevelManager").pauseButton.gameObject.activeSelf);
+        Wait(6);
+        Assert.Equal("GameOver", Engine.currentScene);
+        Assert.Equal(0, GameManager.GetCurrentStartCheckpointIndex());
+    }
+}
+
+public class WireRules : Harness
+{
+    [Fact]
+    public void AnOccupiedHolePopsItsEnd()
+    {
+        Level("[]");
+        Do("drag Wire3End1 HoleA1");
+        Assert.Equal(WireEnd.WireEndState.LOOSE, Get<WireEnd>("Wire1End1").GetState());
+        Assert.Null(Get<WireEnd>("Wire1End1").curConnectedHole);
+        Assert.Same(Get<WireEnd>("Wire3End1"), Get<ConnectorHole>("HoleA1").connectedWireEnd);
+    }
+
+    [Fact]
+    public void OnlyATouchedHoleTakesTheEnd()
+    {
+        Level("[]");
+        Do("press Wire1End1");
+        Input.SetPointer(GameObject.Find("HoleB1").transform.position + new Vector3(40, 0), true);
+        Do("wait 0.2", "release");
+        Assert.Equal(WireEnd.WireEndState.LOOSE, Get<WireEnd>("Wire1End1").GetState());
+    }
+
+    [Fact]
+    public void PullingTooFarForTooLongPopsTheOtherEnd()
+    {
+        Level("[]");
+        WireEnd other = Get<WireEnd>("Wire3End2");
+        Do("press Wire3End1");
+        Input.SetPointer(new Vector2(100, 650), true);
+        Wait(0.2f);
+        Assert.Equal(WireEnd.WireEndState.PLUGGED_IN, other.GetState());
+        Wait(0.4f);
+        Assert.Equal(WireEnd.WireEndState.LOOSE, other.GetState());
+        Do("release");
+    }
+}
+
+public class TransistorRules : Harness
+{
+    [Fact]
+    public void ADepletedTransistorCuresNothingUntilItRecharges()
+    {
+        Level("[" + string.Join(",", Enumerable.Repeat(Call(1, "NIXON", "STALIN", 1), 3)) + "," + Hold + "]");
+        WireNixonThrough("Transistor2", "Wire3", "STALIN");
+        Transistor transistor = Get<Transistor>("Transistor2");
+        Wait(17);
+        Assert.Equal(2, Completed);
+        Assert.False(transistor.IsActive());
+        Assert.Equal("Charging...", Get<Text>("Transistor2_Status").text);
+        Assert.Equal("LightOff", Get<Animator>("Transistor2_Light1").lastTrigger);
+        Wait(8);
+        Assert.Equal(1, Failed);
+        Assert.True(transistor.IsActive());
+        Assert.Equal("LightOn", Get<Animator>("Transistor2_Light1").lastTrigger);
+    }
+}
+
+public class MovieRules : Harness
+{
+    static void Play(string name, string skipType, float seconds)
+    {
+        Resources.Register("MovieData/" + name, new TextAsset(("{'skipType':'" + skipType + "','subEvents':[" +
+            "{'$type':'MovieTextEvent, Assembly-CSharp','startTime':3,'totalDuration':" + (seconds - 3) + ",'text':'Long'}," +
+            "{'$type':'MovieImageEvent, Assembly-CSharp','startTime':1,'totalDuration':1,'imageName':'Kremlin','scale':1}," +
+            "{'$type':'MovieMusicEvent, Assembly-CSharp','startTime':0,'totalDuration':99,'musicName':'Suspense','continueAfterMovie':true}]}").Replace('\'', '"')));
+        MovieManager.PlayMovie(name);
+    }
+
+    [Fact]
+    public void DurationIsTheLatestEndLeavingOutContinuingMusic()
+    {
+        NewRun("GameOver");
+        Play("Timed", "NOT_SKIPPABLE", 7);
+        Wait(0.1f);
+        Assert.Equal(7, MovieManager.curMovieDuration);
+        Do("key", "wait 0.1", "key", "wait 3");
+        Assert.True(MovieManager.MovieInProgress());
+        Wait(4);
+        Assert.False(MovieManager.MovieInProgress());
+    }
+
+    [Fact]
+    public void ASkipNeedsASecondPressWhileThePromptShowsAndIsNotMarkedPlayed()
+    {
+        NewRun("GameOver", keepSaves: false);
+        Play("Skippy", "SKIPPABLE", 20);
+        Do("wait 0.5", "key", "wait 0.5");
+        Assert.Equal(1, Get<Text>("TapToSkipText").color.a);
+        Wait(3);
+        Assert.True(MovieManager.MovieInProgress());
+        Do("key", "wait 0.2", "key", "wait 1.2");
+        Assert.False(MovieManager.MovieInProgress());
+        Assert.Equal(0, Get<Image>("MovieBlackScreen").color.a);
+        Assert.False(GameManager.GetSaveData().moviesPlayed.ContainsKey("Skippy"));
+    }
+
+    [Fact]
+    public void SkippableAfterTheFirstTimeOnceTheSaveDataMarksIt()
+    {
+        NewRun("GameOver", keepSaves: false);
+        Play("Once", "SKIPPABLE_AFTER_FIRST_TIME", 5);
+        Do("wait 0.5", "key", "wait 0.2", "key", "wait 2");
+        Assert.True(MovieManager.MovieInProgress());
+        Wait(3);
+        Assert.False(MovieManager.MovieInProgress());
+        NewRun("GameOver");
+        Play("Once", "SKIPPABLE_AFTER_FIRST_TIME", 5);
+        Do("wait 0.5", "key", "wait 0.2", "key", "wait 1.2");
+        Assert.False(MovieManager.MovieInProgress());
+    }
+}
+
+public class TouchRules : Harness
+{
+    static void Touch(TouchPhase phase, Vector3 at)
+    {
+        Input.SetTouches(new Touch { fingerId = 2, phase = phase, position = at });
+        Engine.Step();
+    }
+
+    [Fact]
+    public void ATouchGoesToTheRegistreeItHit()
+    {
+        Level("[]");
+        Touch(TouchPhase.Began, new Vector2(300, 650));
+        Assert.All(Object.FindObjectsOfType<WireEnd>(), e => Assert.Equal(WireEnd.WireEndState.PLUGGED_IN, e.GetState()));
+        Touch(TouchPhase.Ended, new Vector2(300, 650));
+
+        Vector3 from = GameObject.Find("Wire1End1").transform.position, to = GameObject.Find("HoleB1").transform.position;
+        Touch(TouchPhase.Began, from);
+        Assert.Equal(WireEnd.WireEndState.BEING_DRAGGED, Get<WireEnd>("Wire1End1").GetState());
+        for (int i = 1; i <= 10; i++) Touch(TouchPhase.Moved, Vector3.Lerp(from, to, i / 10f));
+        Touch(TouchPhase.Ended, to);
+        Assert.Equal("HoleB1", Get<WireEnd>("Wire1End1").curConnectedHole.name);
+        Assert.All(Object.FindObjectsOfType<WireEnd>().Where(e => e.name != "Wire1End1"), e => Assert.Equal(WireEnd.WireEndState.PLUGGED_IN, e.GetState()));
+    }
+}
+
+public class DataRules : Harness
+{
+    [Fact]
+    public void LevelAndMovieDataHoldTheirSubclasses()
+    {
+        NewRun("GameOver");
+        LevelData level = FileManager.LoadLevelDataFromJSON("World2Level1");
+        Assert.Equal(new[] { "CallEvent", "WaveSeparatorEvent", "CallEvent", "CheckpointEvent", "CutsceneEvent", "PrefabEvent", "CallEvent" },
+            level.levelEvents.Select(e => e.GetType().Name));
+        Order first = ((CallEvent)level.levelEvents[0]).callOrder;
+        Assert.Equal((CharacterEnum.LINCOLN, CharacterEnum.JFK, OrderState.UNPLACED), (first.caller, first.recipient, first.curState));
+        Assert.Equal(new[] { "DialogueEvent", "PhotographEvent", "TVScreenEvent", "OverlayTextOneOffEvent" },
+            ((CutsceneEvent)level.levelEvents[4]).cutsceneSubEvents.Select(e => e.GetType().Name));
+        Assert.Equal(EnterExit.ENTER, ((CutsceneEvent)level.levelEvents[4]).cutsceneSubEvents.OfType<PhotographEvent>().Single().enterOrExit);
+
+        MovieData movie = FileManager.LoadMovieDataFromJSON("LincolnTeaserMovie");
+        Assert.Equal(MovieData.SkipType.SKIPPABLE, movie.skipType);
+        Assert.Equal(2, movie.subEvents.OfType<MoviePrefabEvent>().Single().dialogueEvents.Length);
+        Assert.True(movie.subEvents.OfType<MovieMusicEvent>().Single().continueAfterMovie);
+        Assert.IsType<TVScreenEvent>(FileManager.LoadMovieDataFromJSON("MelvinNewsMovie").subEvents.OfType<MovieCutsceneEvent>().Single().cutsceneEvent.cutsceneSubEvents[0]);
+    }
+}
