@@ -29,6 +29,7 @@ public class JobTests : Harness
         Wait(0.1f);
         Assert.False(MovieManager.MovieInProgress());
         Assert.Equal("TitleScreen", Get<AudioSource>("MusicManager").clip.name);
+        Assert.True(Get<AudioSource>("MusicManager").loop);
         Do("click Quit");
         Assert.True(Engine.quit);
         NoErrors();
@@ -227,6 +228,8 @@ public class JobTests : Harness
             "{'$type':'MovieImageEvent, Assembly-CSharp','startTime':0,'totalDuration':4,'fadeInTime':1,'imageName':'Kremlin','scale':1,'movementSpeed':100,'endPointX':100}," +
             "{'$type':'MovieSoundClipEvent, Assembly-CSharp','startTime':1,'totalDuration':1,'soundName':'Explosion'}," +
             "{'$type':'MovieMusicEvent, Assembly-CSharp','startTime':0,'totalDuration':0,'musicName':'Suspense','loop':true,'continueAfterMovie':true}," +
+            "{'$type':'MovieCutsceneEvent, Assembly-CSharp','startTime':0,'totalDuration':1,'cutsceneEvent':{'cutsceneSubEvents':[" +
+            "{'$type':'PhotographEvent, Assembly-CSharp','enterOrExit':'ENTER','photographName':'WhiteHouse'}]}}," +
             "{'$type':'MovieTextEvent, Assembly-CSharp','startTime':2,'totalDuration':2,'text':'Plain words'}]}");
         Level("[" + Event("MovieEvent", 0, ",'movieDataName':'TestMovie'") + "]");
         Wait(0.5f);
@@ -236,6 +239,7 @@ public class JobTests : Harness
         Assert.InRange(Object.FindObjectsOfType<Image>().First(i => i.name == "MovieImage(Clone)").color.a, 0.3f, 0.7f);
         Wait(1);
         Assert.Equal("Explosion", Get<AudioSource>("SoundEffectPlayer").lastOneShot.name);
+        Assert.Equal("WhiteHouse", Get<Image>("PhotoPanel").sprite.name);
         Wait(1);
         Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text == "Plain words");
         Wait(2.5f);
@@ -333,6 +337,7 @@ public class JobTests : Harness
         Wait(5);
         Assert.Null(GameObject.Find("OverlayTextPrefab_Small(Clone)"));
         Assert.Equal(1, Orders.GetActiveOrderCount());
+        Assert.False(LevelManager.levelPaused);
         NoErrors();
     }
 
@@ -361,6 +366,9 @@ public class JobTests : Harness
         Do("press SpeedButton", "wait 0.1", "release", "wait 6");
         Assert.Equal(0, Get<Image>("TutorialFinger").color.a);
         Assert.Equal(1, Completed);
+        Wait(5);
+        Assert.Equal(1, Orders.GetActiveOrderCount());
+        Assert.False(LevelManager.levelPaused);
 
         Level("World2Level2");
         text = Orders.tutorialDistortion.textBox.GetComponentInChildren<TMPro.TextMeshProUGUI>(true);
