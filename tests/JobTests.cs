@@ -124,10 +124,11 @@ public class JobTests : Harness
     [Fact]
     public void CallRingsShowsPortraitsAndSucceedsAlongThePluggedWires()
     {
-        LevelManager lm = Level("[" + Call(1, "NIXON", "STALIN") + "]");
+        LevelManager lm = Level("[" + Call(1, "NIXON", "STALIN") + "]", setup: () => GlobalGameSettings.soundEffectVolumeMultiplier = 0.5f);
         WireNixonTo("STALIN");
         Wait(1.5f);
         Assert.Equal("PhoneRing", Get<AudioSource>("SoundEffectPlayer").lastOneShot.name);
+        Assert.Equal(0.25f, Get<AudioSource>("SoundEffectPlayer").lastOneShotVolume);
         Assert.Equal("Portrait_NIXON", Get<Image>("Slot1Caller").sprite.name);
         Assert.Equal("Portrait_STALIN", Get<Image>("Slot1Recipient").sprite.name);
         Wait(1.2f);
@@ -316,9 +317,9 @@ public class JobTests : Harness
     [Fact]
     public void CutsceneTypesDialogueSlidesAPhotographAndShowsABubble()
     {
-        Level("World2Level1", checkpoint: 0);
+        Level("World2Level1", checkpoint: 0, setup: () => GlobalGameSettings.textSpeedMultiplier = 2);
         CutsceneManager cm = Get<CutsceneManager>("CutsceneManagerObj");
-        Wait(3);
+        Wait(1.9f);
         Assert.True(cm.CutsceneOngoing());
         Assert.Equal("Operator, the line to the Kremlin keeps crackling.", Get<Text>("DialogueText").text);
         Do("key", "wait 2");

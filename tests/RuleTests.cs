@@ -43,6 +43,15 @@ public class CallDotRules : Harness
     }
 
     [Fact]
+    public void TheSpeedButtonHastensTheDots()
+    {
+        Level("[" + Call(1, "NIXON", "STALIN") + "]");
+        WireNixonTo("STALIN");
+        Do("press SpeedButton", "wait 3.5");
+        Assert.Equal(1, Completed);
+    }
+
+    [Fact]
     public void LooseFarEndFails()
     {
         Level("[" + Call(1, "NIXON", "STALIN") + "]");
