@@ -35,11 +35,11 @@ public class CallDotRules : Harness
         WireNixonTo("STALIN");
         Wait(8);
         Assert.Equal(1, Failed);
-        Do("click CyanSwitch", "wait 7");
-        Assert.Equal(1, Completed);
         Do("press MagentaButton", "wait 7", "release");
-        Assert.Equal(2, Completed);
-        Assert.Equal(1, Failed);
+        Assert.Equal(2, Failed);
+        Do("click CyanSwitch", "press MagentaButton", "wait 6", "release");
+        Assert.Equal(1, Completed);
+        Assert.Equal(2, Failed);
     }
 
     [Fact]
