@@ -9,13 +9,12 @@ namespace UnityEngine
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     [System.Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezeAll = 7 }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float angularVelocity;
-        public float mass = 1;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public RigidbodyConstraints2D constraints;
         public bool simulated = true;
@@ -24,7 +23,7 @@ namespace UnityEngine
         public void MovePosition(Vector2 p) => position = p;
         public void AddForce(Vector2 force)
         {
-            if (bodyType == RigidbodyType2D.Dynamic) velocity += force * (Time.deltaTime / mass);
+            if (bodyType == RigidbodyType2D.Dynamic) velocity += force * Time.deltaTime;
         }
         internal bool Moving => simulated && bodyType != RigidbodyType2D.Static && gameObject.activeInHierarchy;
     }

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public override Transform transform => this;
         public Transform parent { get => parentTransform; set => SetParent(value); }
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
 
         public Vector3 position
         {
