@@ -28,18 +28,10 @@ public static class MenuScenes
         osm.sfxVolumeIncrementAmount = 0.1f;
         osm.musicVolumeIncrementAmount = 0.1f;
         osm.gameSpeedIncrementAmount = 0.5f;
-        osm.textSpeedValueText = Txt("TextSpeedValue", panel.transform, 640, 560, "", 80);
-        Btn("TextSpeedDown", panel.transform, 500, 560, osm.TextSpeedDownButton, 80);
-        Btn("TextSpeedUp", panel.transform, 780, 560, osm.TextSpeedUpButton, 80);
-        osm.sfxVolumeText = Txt("SFXVolumeValue", panel.transform, 640, 480, "", 80);
-        Btn("SFXVolumeDown", panel.transform, 500, 480, osm.SFXVolumeDownButton, 80);
-        Btn("SFXVolumeUp", panel.transform, 780, 480, osm.SFXVolumeUpButton, 80);
-        osm.musicVolumeText = Txt("MusicVolumeValue", panel.transform, 640, 400, "", 80);
-        Btn("MusicVolumeDown", panel.transform, 500, 400, osm.MusicVolumeDownButton, 80);
-        Btn("MusicVolumeUp", panel.transform, 780, 400, osm.MusicVolumeUpButton, 80);
-        osm.gameSpeedText = Txt("GameSpeedValue", panel.transform, 640, 320, "", 80);
-        Btn("GameSpeedDown", panel.transform, 500, 320, osm.GameSpeedDownButton, 80);
-        Btn("GameSpeedUp", panel.transform, 780, 320, osm.GameSpeedUpButton, 80);
+        osm.textSpeedValueText = Setting("TextSpeed", panel.transform, 560, osm.TextSpeedDownButton, osm.TextSpeedUpButton);
+        osm.sfxVolumeText = Setting("SFXVolume", panel.transform, 480, osm.SFXVolumeDownButton, osm.SFXVolumeUpButton);
+        osm.musicVolumeText = Setting("MusicVolume", panel.transform, 400, osm.MusicVolumeDownButton, osm.MusicVolumeUpButton);
+        osm.gameSpeedText = Setting("GameSpeed", panel.transform, 320, osm.GameSpeedDownButton, osm.GameSpeedUpButton);
         Image toggleImg = Img("NoDamageToggle", panel.transform, 640, 240, 200, 40, "Toggle");
         toggleImg.raycastTarget = true;
         osm.noDamageModeToggle = toggleImg.gameObject.AddComponent<Toggle>();
@@ -71,6 +63,14 @@ public static class MenuScenes
         menu.creditsMessage.SetActive(false);
         menu.blackScreen = Img("BlackScreen", canvas, 640, 360, 1280, 720, null, 1, Color.black);
         menu.canvasses = new[] { levelSelect, options, title };
+    }
+
+    /// <summary>One row of the options panel: the setting's value text between its down and up buttons.</summary>
+    static Text Setting(string name, Transform panel, float y, UnityEngine.Events.UnityAction down, UnityEngine.Events.UnityAction up)
+    {
+        Btn(name + "Down", panel, 500, y, down, 80);
+        Btn(name + "Up", panel, 780, y, up, 80);
+        return Txt(name + "Value", panel, 640, y, "", 80);
     }
 
     public static void StartScreen()
