@@ -71,19 +71,18 @@ namespace UnityEngine
                     rb.position += rb.velocity * Time.deltaTime;
 
             Collider2D[] colliders = Object.FindObjectsOfType<Collider2D>();
+            bool[] moves = colliders.Select(c => c.GetComponentInParent<Rigidbody2D>() is Rigidbody2D rb && rb.Moving).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if ((a.isTrigger || b.isTrigger) && (Moves(a) || Moves(b)) && a.Overlaps(b)) now.Add((a, b));
+                    if ((a.isTrigger || b.isTrigger) && (moves[i] || moves[j]) && a.Overlaps(b)) now.Add((a, b));
                 }
             foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Tell(pair, "OnTriggerEnter2D");
             foreach (var pair in touching.Where(p => !now.Contains(p) && p.Item1 && p.Item2).ToList()) Tell(pair, "OnTriggerExit2D");
             touching = now;
         }
-
-        static bool Moves(Collider2D c) => c.GetComponentInParent<Rigidbody2D>() is Rigidbody2D rb && rb.Moving;
 
         static void Tell((Collider2D a, Collider2D b) pair, string message)
         {
