@@ -14,7 +14,11 @@ public static class Prefabs
         teaser.timeBeforeLightsOn = 1f;
         teaser.timeBeforeRingingStarts = 1f;
         teaser.ringingDuration = 4f;
-        teaser.blackScreenPrefab = Engine.MakePrefab(Img("TeaserBlackScreen", null, 0, 0, 1280, 720, null, 1, Color.black).gameObject);
+        // The board's black screen plays one clip, as long as the teaser's prefab event, then removes itself.
+        Image blackScreen = Img("TeaserBlackScreen", null, 0, 0, 1280, 720, null, 1, Color.black);
+        Anim(blackScreen.gameObject, 10f);
+        blackScreen.gameObject.AddComponent<PlayAnimationOnce>();
+        teaser.blackScreenPrefab = Engine.MakePrefab(blackScreen.gameObject);
         return Engine.MakePrefab(root);
     }
 

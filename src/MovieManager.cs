@@ -266,6 +266,7 @@ public class MovieManager : MonoBehaviour
             if (levelManager != null)
             {
                 levelManager.SetPaused(false);
+                levelManager.SetPauseButtonEnabled(true);
             }
             skipInProgress = false;
         }
@@ -406,6 +407,7 @@ public class MovieManager : MonoBehaviour
         {
             DebugPanel.LogText("Unpausing, end of movie. LevelManager != null");
             levelManager.SetPaused(false);
+            levelManager.SetPauseButtonEnabled(true);
         }
 
         DebugPanel.LogText("ProcessMovie_Coroutine() end");

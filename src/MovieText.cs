@@ -10,6 +10,7 @@ public class MovieText : MonoBehaviour
     TextBox textBox;
     AvailabilityState curState;
     private IEnumerator curCoroutine;
+    private IEnumerator writeCoroutine;
 
     // Called when the script instance is being loaded
     void Awake()
@@ -49,7 +50,8 @@ public class MovieText : MonoBehaviour
             yield return textBox.FadeText(tEvent.fadeInTime, 0f, 1f);
             // Typing runs alongside the timed wait below, so a long text can still be typing when
             // the fade-out begins.
-            StartCoroutine(textBox.WriteText(tEvent.text, false));
+            writeCoroutine = textBox.WriteText(tEvent.text, false);
+            StartCoroutine(writeCoroutine);
             // The hold time is totalDuration minus both fades. For example, 5 - 1 - 1 gives 3
             // seconds; a negative value depends on how TimeTools handles it.
             yield return TimeTools.WaitForSeconds_FramerateIndependent(tEvent.totalDuration - tEvent.fadeInTime - tEvent.fadeOutTime);
@@ -73,13 +75,16 @@ public class MovieText : MonoBehaviour
 
     public void EndText()
     {
-        // Only an occupied slot is reset. The WriteText coroutine started separately is not
-        // stopped by this.
+        // Only an occupied slot is reset, and the typing it started stops with it.
         if (curState == AvailabilityState.OCCUPIED)
         {
             if (curCoroutine != null)
             {
                 StopCoroutine(curCoroutine);
+            }
+            if (writeCoroutine != null)
+            {
+                StopCoroutine(writeCoroutine);
             }
 
             curCoroutine = null;
