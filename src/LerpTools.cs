@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,9 @@ using UnityEngine;
 public class LerpTools : MonoBehaviour
 {
     public static LerpTools instance;
+
+    // The move of each kind (position, rotation, scale) now running on each RectTransform.
+    private readonly Dictionary<(RectTransform, string), Coroutine> running = new Dictionary<(RectTransform, string), Coroutine>();
 
     void Awake()
     {
@@ -25,7 +29,7 @@ public class LerpTools : MonoBehaviour
 
     public static void Lerp_RT(RectTransform rt, Vector2 from, Vector2 to, float speed)
     {
-        instance.StartCoroutine(Move(rt, v => rt.localPosition = v, from, to, speed));
+        Run(rt, "position", Move(rt, v => rt.localPosition = v, from, to, speed));
     }
 
     /// <summary>
@@ -33,7 +37,7 @@ public class LerpTools : MonoBehaviour
     /// </summary>
     public static void Lerp_BounceAtEnd(RectTransform rt, Vector2 from, Vector2 to, float speed, float bounce)
     {
-        instance.StartCoroutine(Bounce(rt, v => rt.localPosition = v, from, to, speed, bounce, true));
+        Run(rt, "position", Bounce(rt, v => rt.localPosition = v, from, to, speed, bounce, true));
     }
 
     /// <summary>
@@ -41,12 +45,12 @@ public class LerpTools : MonoBehaviour
     /// </summary>
     public static void Lerp_BounceAtBeginning(RectTransform rt, Vector2 from, Vector2 to, float speed, float bounce)
     {
-        instance.StartCoroutine(Bounce(rt, v => rt.localPosition = v, from, to, speed, bounce, false));
+        Run(rt, "position", Bounce(rt, v => rt.localPosition = v, from, to, speed, bounce, false));
     }
 
     public static void LerpScale_BounceAtEnd(RectTransform rt, Vector3 fromScale, Vector3 toScale, float speed, float bounce)
     {
-        instance.StartCoroutine(instance.LerpScale_BounceAtEnd_Coroutine(rt, fromScale, toScale, speed, bounce));
+        Run(rt, "scale", instance.LerpScale_BounceAtEnd_Coroutine(rt, fromScale, toScale, speed, bounce));
     }
 
     public IEnumerator LerpScale_BounceAtEnd_Coroutine(RectTransform rt, Vector3 fromScale, Vector3 toScale, float speed, float bounce)
@@ -56,7 +60,19 @@ public class LerpTools : MonoBehaviour
 
     public static void Lerp_RotationZ(RectTransform rt, float fromZ, float toZ, float speed)
     {
-        instance.StartCoroutine(Move(rt, v => rt.localRotation = Quaternion.Euler(0f, 0f, v.x), new Vector3(fromZ, 0f), new Vector3(toZ, 0f), Mathf.Abs(toZ - fromZ) * speed));
+        Run(rt, "rotation", Move(rt, v => rt.localRotation = Quaternion.Euler(0f, 0f, v.x), new Vector3(fromZ, 0f), new Vector3(toZ, 0f), Mathf.Abs(toZ - fromZ) * speed));
+    }
+
+    /// <summary>
+    /// Starts a move, first stopping the earlier move of the same kind on that RectTransform.
+    /// </summary>
+    private static void Run(RectTransform rt, string kind, IEnumerator move)
+    {
+        if (instance.running.TryGetValue((rt, kind), out Coroutine earlier))
+        {
+            instance.StopCoroutine(earlier);
+        }
+        instance.running[(rt, kind)] = instance.StartCoroutine(move);
     }
 
     private static IEnumerator Bounce(RectTransform rt, Action<Vector3> set, Vector3 from, Vector3 to, float speed, float bounce, bool atEnd)
