@@ -111,7 +111,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public float speed = 1;
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         /// <summary>The last trigger set, for the host to show.</summary>
         public string lastTrigger { get; private set; }

@@ -80,7 +80,7 @@ namespace UnityEngine
             {
                 Graphic top = Graphic.Hits(p, null).FirstOrDefault();
                 Selectable target = top ? top.GetComponentInParent<Selectable>() : null;
-                if (target && target.interactable) target.Press();
+                if (target) target.Press();
                 pressed = TopCollider(p);
                 if (pressed) Tell(pressed, "OnMouseDown");
             }

@@ -9,7 +9,7 @@ namespace UnityEngine
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     [System.Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { None = 0, FreezeRotation = 4, FreezeAll = 7 }
 
     public class Rigidbody2D : Component
     {
@@ -38,18 +38,17 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         internal virtual Vector2 Size => Vector2.zero;
 
         internal bool Contains(Vector2 p, float margin = 0)
         {
-            Vector2 c = (Vector2)transform.position + offset, s = Size;
+            Vector2 c = transform.position, s = Size;
             return System.Math.Abs(p.x - c.x) <= s.x / 2 + margin && System.Math.Abs(p.y - c.y) <= s.y / 2 + margin;
         }
 
         internal bool Overlaps(Collider2D o)
         {
-            Vector2 d = ((Vector2)transform.position + offset) - ((Vector2)o.transform.position + o.offset);
+            Vector2 d = (Vector2)transform.position - (Vector2)o.transform.position;
             return System.Math.Abs(d.x) <= (Size.x + o.Size.x) / 2 && System.Math.Abs(d.y) <= (Size.y + o.Size.y) / 2;
         }
     }

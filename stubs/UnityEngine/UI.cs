@@ -89,7 +89,6 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour
     {
-        public bool interactable = true;
         internal virtual void Press() { }
     }
 
