@@ -9,9 +9,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class Harness
+public abstract class Harness : IDisposable
 {
     protected readonly string saves = Path.Combine(Path.GetTempPath(), "switchboard-tests-" + Guid.NewGuid());
+    bool running;
+
+    /// <summary>A script error fails the test it happens in: checked before a new run clears them, and at the end.</summary>
+    public void Dispose() => Assert.Empty(Engine.errors);
 
     /// <summary>A new run of the program: fresh settings and flow, the first scene loaded.</summary>
     protected void NewRun(string scene = "MainMenu", bool keepSaves = true)
@@ -23,6 +27,8 @@ public abstract class Harness
         GlobalGameSettings.musicVolumeMultiplier = GlobalGameSettings.gameSpeedMultiplier = 1;
         GlobalGameSettings.noDamageMode = 0;
         LevelManager.levelPaused = LevelManager.softPaused = false;
+        if (running) Dispose();
+        running = true;
         if (!keepSaves && Directory.Exists(saves)) Directory.Delete(saves, true);
         Player.Start(scene, saves);
     }
@@ -91,6 +97,4 @@ public abstract class Harness
     {
         for (int i = 0; i < n; i++) Do("key", "wait 0.1");
     }
-
-    protected static void NoErrors() => Assert.Empty(Engine.errors);
 }

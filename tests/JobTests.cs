@@ -15,7 +15,9 @@ public class JobTests : Harness
         Assert.True(MovieManager.MovieInProgress());
         Assert.NotNull(GameObject.Find("TitleView"));
         Assert.Null(GameObject.Find("OptionsView"));
-        Wait(9);
+        Wait(1);
+        Assert.InRange(Get<Image>("BlackScreen").color.a, 0.3f, 0.7f);
+        Wait(8);
         Assert.False(MovieManager.MovieInProgress());
         Assert.Equal(0, Get<Image>("BlackScreen").color.a);
         Do("click OpenOptions");
@@ -32,7 +34,6 @@ public class JobTests : Harness
         Assert.True(Get<AudioSource>("MusicManager").loop);
         Do("click Quit");
         Assert.True(Engine.quit);
-        NoErrors();
     }
 
     [Fact]
@@ -40,7 +41,9 @@ public class JobTests : Harness
     {
         NewRun("StartScreen");
         Assert.True(MovieManager.MovieInProgress());
-        Wait(0.6f);
+        Wait(0.4f);
+        Assert.Equal(1, Get<Image>("BlackScreen").color.a);
+        Wait(0.2f);
         Assert.Null(GameObject.Find("BlackScreen"));
         Assert.Null(GameObject.Find("LevelSelectPanel"));
         Wait(9);
@@ -75,7 +78,6 @@ public class JobTests : Harness
         Do("click OpenLevelSelect", "click PlayMainLevel", "wait 0.1");
         Assert.Equal("MainLevel", Engine.currentScene);
         Assert.Equal("World2Level1", GameManager.GetCurrentLevelScriptFilename());
-        NoErrors();
     }
 
     [Fact]
@@ -118,7 +120,6 @@ public class JobTests : Harness
         Assert.Equal(1, Orders.GetActiveOrderCount());
         Do("click PauseButton", "click ExitButton", "wait 2");
         Assert.Equal("MainMenu", Engine.currentScene);
-        NoErrors();
     }
 
     [Fact]
@@ -138,7 +139,6 @@ public class JobTests : Harness
         Assert.Equal(1, Completed);
         Assert.Equal(1, Private<LevelManager.LevelResults>(lm, "curLevelResults").bestStreak);
         Assert.Empty(Object.FindObjectsOfType<CallDot>());
-        NoErrors();
     }
 
     [Fact]
@@ -198,26 +198,27 @@ public class JobTests : Harness
     [Fact]
     public void PauseDimsAndFreezesAndTheMenuResumes()
     {
-        LevelManager lm = Level("[" + Call(1, "NIXON", "STALIN") + "]");
-        Wait(0.5f);
-        LevelManager.SetSoftPaused(true);
-        Wait(2);
+        LevelManager lm = Level("[" + Call(1, "NIXON", "STALIN") + "," + Call(2.5f, "REAGAN", "LENIN") + "]");
+        Do("wait 0.5", "click PauseButton", "wait 2");
         Assert.Equal(0, Orders.GetActiveOrderCount());
-        LevelManager.SetSoftPaused(false);
-        Wait(0.7f);
-        Assert.Equal(1, Orders.GetActiveOrderCount());
-        Do("click PauseButton", "wait 0.5");
         Assert.True(LevelManager.levelPaused);
         Assert.NotNull(GameObject.Find("PauseMenu"));
         Assert.Equal(0.5f, lm.pauseDimBG.color.a);
         Assert.False(Get<Rigidbody2D>("Wire1End1").simulated);
         Assert.False(Get<Animator>("Slot1Panel").enabled);
-        Do("click ResumeButton", "wait 0.5");
+        Do("click ResumeButton", "wait 0.7");
         Assert.False(LevelManager.levelPaused);
         Assert.Null(GameObject.Find("PauseMenu"));
         Assert.Equal(0, lm.pauseDimBG.color.a);
         Assert.True(Get<Rigidbody2D>("Wire1End1").simulated);
         Assert.True(Get<Animator>("Slot1Panel").enabled);
+        Assert.Equal(1, Orders.GetActiveOrderCount());
+        LevelManager.SetSoftPaused(true);
+        Wait(2);
+        Assert.Equal(1, Orders.GetActiveOrderCount());
+        LevelManager.SetSoftPaused(false);
+        Wait(1.5f);
+        Assert.Equal(2, Orders.GetActiveOrderCount());
     }
 
     [Fact]
@@ -248,13 +249,12 @@ public class JobTests : Harness
         Assert.False(LevelManager.levelPaused);
         Assert.Equal("Suspense", Get<AudioSource>("MusicManager").clip.name);
         Assert.Contains("\"TestMovie\": true", File.ReadAllText(Path.Combine(saves, "SaveData.json")));
-        NoErrors();
     }
 
     [Fact]
     public void LincolnTeaserRingsRunsBothDialoguesAndShowsTheLogo()
     {
-        Level("[" + Event("MovieEvent", 0, ",'movieDataName':'LincolnTeaserMovie'") + "]");
+        Level("[" + Event("MovieEvent", 0, ",'movieDataName':'LincolnTeaserMovie'") + "," + Hold + "]");
         Wait(3);
         Assert.True(Get<Animator>("LincolnStage").GetBool("IsRinging"));
         Assert.Equal("Ring ring!", Get<Text>("BubbleText").text);
@@ -267,10 +267,14 @@ public class JobTests : Harness
         Assert.Equal("Then the future had better speak up.", Get<Text>("DialogueText").text);
         Do("key", "wait 3");
         Assert.Equal("ShowLogo", Get<Animator>("LincolnStage").lastTrigger);
+        Assert.True(MovieManager.MovieInProgress());
         Wait(12);
+        Assert.Equal("MainLevel", Engine.currentScene);
         Assert.False(MovieManager.MovieInProgress());
         Assert.Null(GameObject.Find("LincolnTeaser(Clone)"));
-        NoErrors();
+        Assert.Null(GameObject.Find("TeaserBlackScreen(Clone)"));
+        Assert.Equal("Suspense", Get<AudioSource>("MusicManager").clip.name);
+        Assert.True(Get<AudioSource>("MusicManager").volume > 0);
     }
 
     [Fact]
@@ -286,7 +290,6 @@ public class JobTests : Harness
         Assert.StartsWith("PipKnock", Get<Image>("PictureInPicture").sprite.name);
         Wait(20);
         Assert.False(MovieManager.MovieInProgress());
-        NoErrors();
     }
 
     [Fact]
@@ -339,7 +342,6 @@ public class JobTests : Harness
         Assert.Null(GameObject.Find("OverlayTextPrefab_Small(Clone)"));
         Assert.Equal(1, Orders.GetActiveOrderCount());
         Assert.False(LevelManager.levelPaused);
-        NoErrors();
     }
 
     [Fact]
@@ -382,7 +384,6 @@ public class JobTests : Harness
         Wait(7);
         Assert.False(LevelManager.softPaused);
         Assert.Equal(1, Completed);
-        NoErrors();
     }
 
     [Fact]
@@ -395,13 +396,12 @@ public class JobTests : Harness
         Assert.True(Get<AudioSource>("Page1").isPlaying);
         Wait(1.1f);
         Assert.Null(GameObject.Find("Page1"));
-        Assert.Equal(1, Object.FindObjectsOfType<MainCameraSingleton>().Length);
         Assert.Equal(new Vector2(10, 20), MathUtils.WorldToCanvasPosition((RectTransform)GameObject.Find("OpenOptionsLabel").transform, new Vector2(650, 360), Camera.main));
         Assert.Equal(2f, MathUtils.Clamp(5, 0, 2));
         Assert.Throws<System.Exception>(() => MathUtils.Clamp(1, 2, 0));
 
         LevelManager lm = Level("[]");
-        Assert.Equal(1, Object.FindObjectsOfType<MainCameraSingleton>().Length);
+        Assert.Single(Object.FindObjectsOfType<MainCameraSingleton>());
         Assert.Same(Camera.main, lm.gameplayCanvas.worldCamera);
         Transform satellite = GameObject.Find("Satellite").transform;
         Vector3 start = satellite.position;

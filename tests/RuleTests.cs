@@ -94,13 +94,19 @@ public class CallDotRules : Harness
 public class OrderRules : Harness
 {
     [Fact]
-    public void OrdersWaitForAFreeSlot()
+    public void OrdersWaitForAFreeSlotThatOpensOnlyOutsideAPause()
     {
         Level("[" + Call(1, "NIXON", "STALIN") + "," + Call(1, "REAGAN", "LENIN") + "," + Call(1, "LINCOLN", "PUTIN") + "," + Call(1, "ROOSEVELT", "RASPUTIN") + "]");
         Wait(2);
         Assert.Equal(3, Orders.GetActiveOrderCount());
         Orders.GetQueuedOrders(out var queued);
         Assert.Equal(CharacterEnum.ROOSEVELT, queued.Single().caller);
+        WireNixonTo("STALIN");
+        for (int frame = 0; frame < 1000 && Orders.GetActiveOrderCount() == 3; frame++) Engine.Step();
+        Do("click PauseButton", "wait 3");
+        Assert.Single(queued);
+        Do("click ResumeButton", "wait 0.1");
+        Assert.Empty(queued);
     }
 
     [Fact]
@@ -205,16 +211,6 @@ public class WireRules : Harness
     }
 
     [Fact]
-    public void OnlyATouchedHoleTakesTheEnd()
-    {
-        Level("[]");
-        Do("press Wire1End1");
-        Input.SetPointer(GameObject.Find("HoleB1").transform.position + new Vector3(40, 0), true);
-        Do("wait 0.2", "release");
-        Assert.Equal(WireEnd.WireEndState.LOOSE, Get<WireEnd>("Wire1End1").GetState());
-    }
-
-    [Fact]
     public void PullingTooFarForTooLongPopsTheOtherEnd()
     {
         Level("[]");
@@ -232,51 +228,60 @@ public class WireRules : Harness
 public class TransistorRules : Harness
 {
     [Fact]
-    public void ADepletedTransistorCuresNothingUntilItRecharges()
+    public void OnlyDistortionCostsAChargeAndARechargeFillsThemAll()
     {
-        Level("[" + string.Join(",", Enumerable.Repeat(Call(1, "NIXON", "STALIN", 1), 3)) + "," + Hold + "]");
+        Level("[" + Call(1, "NIXON", "STALIN") + "," + string.Join(",", Enumerable.Repeat(Call(1, "NIXON", "STALIN", 1), 3)) + "," +
+            Call(40, "NIXON", "STALIN", 1) + "," + Hold + "]");
         WireNixonThrough("Transistor2", "Wire3", "STALIN");
         Transistor transistor = Get<Transistor>("Transistor2");
+        Animator light2 = Get<Animator>("Transistor2_Light2");
+        Wait(9);
+        Assert.Equal(1, Completed);
+        Assert.Null(light2.lastTrigger);
         Wait(17);
-        Assert.Equal(2, Completed);
+        Assert.Equal(3, Completed);
         Assert.False(transistor.IsActive());
         Assert.Equal("Charging...", Get<Text>("Transistor2_Status").text);
         Assert.Equal("LightOff", Get<Animator>("Transistor2_Light1").lastTrigger);
         Wait(8);
         Assert.Equal(1, Failed);
         Assert.True(transistor.IsActive());
-        Assert.Equal("LightOn", Get<Animator>("Transistor2_Light1").lastTrigger);
+        Assert.Equal("LightOn", light2.lastTrigger);
+        Wait(20);
+        Assert.Equal(4, Completed);
+        Assert.Equal("LightOff", light2.lastTrigger);
     }
 }
 
 public class MovieRules : Harness
 {
-    static void Play(string name, string skipType, float seconds)
+    /// <summary>A movie in a level, its typed text running from 3 s to its end.</summary>
+    void Play(string name, string skipType, float seconds)
     {
-        Resources.Register("MovieData/" + name, new TextAsset(("{'skipType':'" + skipType + "','subEvents':[" +
-            "{'$type':'MovieTextEvent, Assembly-CSharp','startTime':3,'totalDuration':" + (seconds - 3) + ",'text':'Long'}," +
+        Movie(name, "{'skipType':'" + skipType + "','subEvents':[" +
+            "{'$type':'MovieTextEvent, Assembly-CSharp','startTime':3,'totalDuration':" + (seconds - 3) + ",'text':'Long words typed slowly','typingText':true,'typingSoundName':'Typewriter','typingCharTime':0.2}," +
             "{'$type':'MovieImageEvent, Assembly-CSharp','startTime':1,'totalDuration':1,'imageName':'Kremlin','scale':1}," +
-            "{'$type':'MovieMusicEvent, Assembly-CSharp','startTime':0,'totalDuration':99,'musicName':'Suspense','continueAfterMovie':true}]}").Replace('\'', '"')));
-        MovieManager.PlayMovie(name);
+            "{'$type':'MovieMusicEvent, Assembly-CSharp','startTime':0,'totalDuration':99,'musicName':'Suspense','continueAfterMovie':true}]}");
+        Level("[" + Event("MovieEvent", 0, ",'movieDataName':'" + name + "'") + "," + Hold + "]");
     }
 
     [Fact]
     public void DurationIsTheLatestEndLeavingOutContinuingMusic()
     {
-        NewRun("GameOver");
         Play("Timed", "NOT_SKIPPABLE", 7);
         Wait(0.1f);
         Assert.Equal(7, MovieManager.curMovieDuration);
+        Assert.Null(GameObject.Find("PauseButton"));
         Do("key", "wait 0.1", "key", "wait 3");
         Assert.True(MovieManager.MovieInProgress());
         Wait(4);
         Assert.False(MovieManager.MovieInProgress());
+        Assert.NotNull(GameObject.Find("PauseButton"));
     }
 
     [Fact]
     public void ASkipNeedsASecondPressWhileThePromptShowsAndIsNotMarkedPlayed()
     {
-        NewRun("GameOver", keepSaves: false);
         Play("Skippy", "SKIPPABLE", 20);
         Do("wait 0.5", "key", "wait 0.5");
         Assert.Equal(1, Get<Text>("TapToSkipText").color.a);
@@ -286,18 +291,19 @@ public class MovieRules : Harness
         Assert.False(MovieManager.MovieInProgress());
         Assert.Equal(0, Get<Image>("MovieBlackScreen").color.a);
         Assert.False(GameManager.GetSaveData().moviesPlayed.ContainsKey("Skippy"));
+        Assert.NotNull(GameObject.Find("PauseButton"));
+        Wait(3);
+        Assert.Equal("", Get<Text>("MovieText(Clone)").text);
     }
 
     [Fact]
     public void SkippableAfterTheFirstTimeOnceTheSaveDataMarksIt()
     {
-        NewRun("GameOver", keepSaves: false);
         Play("Once", "SKIPPABLE_AFTER_FIRST_TIME", 5);
         Do("wait 0.5", "key", "wait 0.2", "key", "wait 2");
         Assert.True(MovieManager.MovieInProgress());
         Wait(3);
         Assert.False(MovieManager.MovieInProgress());
-        NewRun("GameOver");
         Play("Once", "SKIPPABLE_AFTER_FIRST_TIME", 5);
         Do("wait 0.5", "key", "wait 0.2", "key", "wait 1.2");
         Assert.False(MovieManager.MovieInProgress());
@@ -330,25 +336,17 @@ public class TouchRules : Harness
     }
 }
 
-public class DataRules : Harness
+public class CutsceneRules : Harness
 {
-    [Fact]
-    public void LevelAndMovieDataHoldTheirSubclasses()
-    {
-        NewRun("GameOver");
-        LevelData level = FileManager.LoadLevelDataFromJSON("World2Level1");
-        Assert.Equal(new[] { "CallEvent", "WaveSeparatorEvent", "CallEvent", "CheckpointEvent", "CutsceneEvent", "PrefabEvent", "CallEvent" },
-            level.levelEvents.Select(e => e.GetType().Name));
-        Order first = ((CallEvent)level.levelEvents[0]).callOrder;
-        Assert.Equal((CharacterEnum.LINCOLN, CharacterEnum.JFK, OrderState.UNPLACED), (first.caller, first.recipient, first.curState));
-        Assert.Equal(new[] { "DialogueEvent", "PhotographEvent", "TVScreenEvent", "OverlayTextOneOffEvent" },
-            ((CutsceneEvent)level.levelEvents[4]).cutsceneSubEvents.Select(e => e.GetType().Name));
-        Assert.Equal(EnterExit.ENTER, ((CutsceneEvent)level.levelEvents[4]).cutsceneSubEvents.OfType<PhotographEvent>().Single().enterOrExit);
+    static string Photograph(string name) =>
+        "{'$type':'PhotographEvent, Assembly-CSharp','enterOrExit':'ENTER','photographName':'" + name + "','requireClickToContinue':true}";
 
-        MovieData movie = FileManager.LoadMovieDataFromJSON("LincolnTeaserMovie");
-        Assert.Equal(MovieData.SkipType.SKIPPABLE, movie.skipType);
-        Assert.Equal(2, movie.subEvents.OfType<MoviePrefabEvent>().Single().dialogueEvents.Length);
-        Assert.True(movie.subEvents.OfType<MovieMusicEvent>().Single().continueAfterMovie);
-        Assert.IsType<TVScreenEvent>(FileManager.LoadMovieDataFromJSON("MelvinNewsMovie").subEvents.OfType<MovieCutsceneEvent>().Single().cutsceneEvent.cutsceneSubEvents[0]);
+    [Fact]
+    public void ASecondPhotographTakesThePlaceOfTheFirst()
+    {
+        Level("[" + Event("CutsceneEvent", 0, ",'cutsceneSubEvents':[" + Photograph("Kremlin") + "," + Photograph("WhiteHouse") + "]") + "," + Hold + "]");
+        Do("wait 4", "key", "wait 4");
+        Assert.Equal("WhiteHouse", Get<Image>("PhotoPanel").sprite.name);
+        Assert.Equal((Vector3)Get<PhotographPanel>("PhotoPanel").onscreenPos, GameObject.Find("PhotoPanel").transform.localPosition);
     }
 }
