@@ -69,9 +69,11 @@ public static class Build
     public static AudioClip Clip(string name, float length = 1) => new AudioClip(name, length);
 
     /// <summary>An image with an animation that removes it once played.</summary>
-    public static GameObject Effect(string name, float length)
+    public static GameObject Effect(string name, float length) => Effect(Img(name, null, 0, 0, 60, 60, name), length);
+
+    /// <summary>The given image as a prefab with an animation that removes it once played.</summary>
+    public static GameObject Effect(Image img, float length)
     {
-        Image img = Img(name, null, 0, 0, 60, 60, name);
         Anim(img.gameObject, length);
         img.gameObject.AddComponent<PlayAnimationOnce>();
         return Engine.MakePrefab(img.gameObject);

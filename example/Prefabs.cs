@@ -15,10 +15,7 @@ public static class Prefabs
         teaser.timeBeforeRingingStarts = 1f;
         teaser.ringingDuration = 4f;
         // The board's black screen plays one clip, as long as the teaser's prefab event, then removes itself.
-        Image blackScreen = Img("TeaserBlackScreen", null, 0, 0, 1280, 720, null, 1, Color.black);
-        Anim(blackScreen.gameObject, 10f);
-        blackScreen.gameObject.AddComponent<PlayAnimationOnce>();
-        teaser.blackScreenPrefab = Engine.MakePrefab(blackScreen.gameObject);
+        teaser.blackScreenPrefab = Effect(Img("TeaserBlackScreen", null, 0, 0, 1280, 720, null, 1, Color.black), 10f);
         return Engine.MakePrefab(root);
     }
 
