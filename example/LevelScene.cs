@@ -140,8 +140,6 @@ public static class LevelScene
         GameObject csParent = Obj("CutsceneCanvasParent", null, 0, 0, 0, 0);
         Canvas cs = CanvasObj("CutsceneCanvas", 50, csParent.transform);
         lm.cutsceneCanvas = cs;
-        GameObject leftPortrait = Obj("LeftPortrait2", cs.transform, 150, 250, 200, 300);
-        leftPortrait.AddComponent<PortraitRig>().portraitImg = Img("LincolnSilhouette", leftPortrait.transform, 0, 0, 200, 300, "Lincoln", 1, Color.black);
         Image photo = Img("PhotoPanel", cs.transform, -400, 400, 400, 300, null);
         PhotographPanel photoPanel = photo.gameObject.AddComponent<PhotographPanel>();
         photoPanel.img = photo;

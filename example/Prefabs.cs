@@ -10,6 +10,9 @@ public static class Prefabs
         GameObject root = Obj("LincolnTeaser", null, 0, 0, 1280, 720);
         Image stage = Img("LincolnStage", root.transform, 0, 0, 1280, 720, "LincolnStage");
         Anim(stage.gameObject);
+        // The teaser is placed at (640, 360), so its portrait shows at (150, 250).
+        GameObject leftPortrait = Obj("LeftPortrait2", root.transform, 150 - 640, 250 - 360, 200, 300);
+        leftPortrait.AddComponent<PortraitRig>().portraitImg = Img("LincolnSilhouette", leftPortrait.transform, 0, 0, 200, 300, "Lincoln", 1, Color.black);
         MoviePrefab_LincolnTeaser teaser = root.AddComponent<MoviePrefab_LincolnTeaser>();
         teaser.timeBeforeLightsOn = 1f;
         teaser.timeBeforeRingingStarts = 1f;

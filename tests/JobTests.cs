@@ -273,6 +273,7 @@ public class JobTests : Harness
         Assert.False(MovieManager.MovieInProgress());
         Assert.Null(GameObject.Find("LincolnTeaser(Clone)"));
         Assert.Null(GameObject.Find("TeaserBlackScreen(Clone)"));
+        Assert.Null(GameObject.Find("LeftPortrait2"));
         Assert.Equal("Suspense", Get<AudioSource>("MusicManager").clip.name);
         Assert.True(Get<AudioSource>("MusicManager").volume > 0);
     }
