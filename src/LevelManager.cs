@@ -54,6 +54,7 @@ public class LevelManager : MonoBehaviour {
     public GameObject damageClock;
 
     private Coroutine newestDamageClockCR;
+    private int runningDamageClockCRs;
 
     private List<CallDot> activeCallDots = new List<CallDot>();
     private List<WireEnd> wireEnds = new List<WireEnd>();
@@ -316,7 +317,7 @@ public class LevelManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// True only when no CallEvent remains queued and the order manager has no active orders.
+    /// True only when no CallEvent remains queued and the order manager has no active or queued orders.
     /// </summary>
     private bool AllCallsDone() {
         LevelEvent[] leArr = levelEvents.ToArray();
@@ -328,8 +329,10 @@ public class LevelManager : MonoBehaviour {
         if (orderManager.GetActiveOrderCount() > 0) {
             return false;
         }
+        // Orders still queued behind a busy character or a full panel are calls to come too.
+        orderManager.GetQueuedOrders(out Queue<Order> queuedOrders);
 
-        return true;
+        return queuedOrders.Count == 0;
     }
 
     private void CheckForVictory() {
@@ -458,8 +461,9 @@ public class LevelManager : MonoBehaviour {
     }
 
     public void Victory() {
-        // Guards against a win after health has run out.
-        if (curHP <= 0) {
+        // Guards against a win after health has run out, and against a second win while the first
+        // one fades out, since Update checks for victory every frame until the scene loads.
+        if (curHP <= 0 || curLevelResults.levelCompleted) {
             return;
         }
 
@@ -514,7 +518,8 @@ public class LevelManager : MonoBehaviour {
         }
         else {
             // While this is set, cutscenes, checkpoints and wave separators wait; it is cleared at
-            // the end of the coroutine.
+            // the end of the last running coroutine.
+            runningDamageClockCRs++;
             newestDamageClockCR = StartCoroutine(WaitThenTickClockDramatically());
         }
 
@@ -539,7 +544,9 @@ public class LevelManager : MonoBehaviour {
         //Wait a bit after the second hand effect, then the rest of the level proceeds
         yield return TimeTools.WaitForSeconds_FramerateIndependent(1.3f);
 
-        newestDamageClockCR = null;
+        if (--runningDamageClockCRs == 0) {
+            newestDamageClockCR = null;
+        }
     }
 
     private void Death() {

@@ -219,8 +219,8 @@ public class OrderManager : MonoBehaviour
         ord.curState = OrderState.ACTIVE;
         PutOrderInActiveOrdersList(ord);
 
-        // The wait is scaled by gameSpeedMultiplier. For example, 1.5 seconds times a multiplier
-        // of 2 gives 3 seconds, so a higher multiplier makes this gap longer.
+        // The wait is scaled by gameSpeedMultiplier and also counts at that rate, so the real gap
+        // stays timeBetweenRingAndSpawn at any game speed, as event times do in LevelManager.
         yield return TimeTools.WaitForSeconds_FramerateIndependent(timeBetweenRingAndSpawn * GlobalGameSettings.gameSpeedMultiplier, true, true);
         while (LevelManager.levelPaused) // this ensures that the dot is not visible to the players while the level is paused.
         {

@@ -18,6 +18,7 @@ public class OrderPanel : MonoBehaviour
     public Image recipImg;
 
     public PanelState myState;
+    private Coroutine clearCR;
 
     public enum PanelState {IN_USE_BY_ORDER, BLANK, ORDER_COMPLETED}
     
@@ -42,6 +43,8 @@ public class OrderPanel : MonoBehaviour
     public void SetOrder(Order ord)
     {
         myOrder = ord;
+        // A clear still running would blank the new order's state, so the new order replaces it.
+        if (clearCR != null) StopCoroutine(clearCR);
         myState = PanelState.IN_USE_BY_ORDER;
         StartCoroutine(SwitchOrderGraphics_Coroutine());
 
@@ -49,7 +52,7 @@ public class OrderPanel : MonoBehaviour
 
     public void ClearPanel()
     {
-        StartCoroutine(ClearPanel_Coroutine());
+        clearCR = StartCoroutine(ClearPanel_Coroutine());
     }
 
     IEnumerator ClearPanel_Coroutine()

@@ -55,7 +55,7 @@ public abstract class Harness : IDisposable
         $"{{'$type':'CallEvent, Assembly-CSharp','eventTime':{t},'callOrder':{{'caller':'{caller}','recipient':'{recipient}'," +
         $"'distortionLevel':{distortion},'wantsMagentaModifier':{magenta.ToString().ToLower()},'wantsCyanModifier':{cyan.ToString().ToLower()}}}}}";
 
-    /// <summary>An event far off, so that the level is not won while calls wait behind a busy character.</summary>
+    /// <summary>An event far off, so that the level is not won while the test goes on.</summary>
     protected static readonly string Hold = Event("PrefabEvent", 999, ",'prefabName':'AlarmLight'");
 
     protected static string Event(string type, float t, string fields = "") =>

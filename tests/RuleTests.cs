@@ -112,11 +112,19 @@ public class OrderRules : Harness
     [Fact]
     public void ABusyCharacterHoldsBackTheOrdersBehindIt()
     {
-        Level("[" + Call(1, "NIXON", "STALIN") + "," + Call(1, "NIXON", "LENIN") + "," + Call(1, "REAGAN", "PUTIN") + "]");
+        LevelManager lm = Level("[" + Call(1, "NIXON", "STALIN") + "," + Call(1, "NIXON", "LENIN") + "," + Call(1, "REAGAN", "PUTIN") + "]");
         Wait(2);
         Assert.Equal(1, Orders.GetActiveOrderCount());
         Orders.GetQueuedOrders(out var queued);
         Assert.Equal(new[] { CharacterEnum.LENIN, CharacterEnum.PUTIN }, queued.Select(o => o.recipient));
+        // The last call waits in the queue, so the level is not won yet, and the freed panel takes
+        // the next order while its clear still runs and keeps it.
+        WireNixonTo("STALIN");
+        Wait(8);
+        Assert.Equal(1, Completed);
+        Assert.False(Private<LevelManager.LevelResults>(lm, "curLevelResults").levelCompleted);
+        Assert.Equal(CharacterEnum.LENIN, Get<OrderPanel>("Slot1Panel").myOrder.recipient);
+        Assert.Equal(OrderPanel.PanelState.IN_USE_BY_ORDER, Get<OrderPanel>("Slot1Panel").myState);
     }
 }
 
@@ -168,7 +176,9 @@ public class LevelEventRules : Harness
         Do("key", "wait 0.1");
         Assert.True(Private<LevelManager.LevelResults>(lm, "curLevelResults").levelCompleted);
         Assert.Equal(-1, GameManager.GetCurrentStartCheckpointIndex());
-        Wait(3.1f);
+        Wait(1.5f);
+        Assert.Equal(1, Get<Image>("LevelBlackScreen").color.a);
+        Wait(1.6f);
         Assert.Equal("MainMenu", Engine.currentScene);
     }
 
