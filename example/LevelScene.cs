@@ -289,7 +289,7 @@ public static class LevelScene
         panel.recipImg = Img(name + "Recipient", panelObj.transform, 60, 0, 50, 50);
         // In the order OrderPanel.SetImages indexes them.
         panel.callerSprites = new[] { "NIXON", "REAGAN", "LINCOLN", "ROOSEVELT", "JFK" }.Select(n => new Sprite("Portrait_" + n)).ToArray();
-        panel.recipSprites = new[] { "STALIN", "LENIN", "PUTIN", "RASPUTIN", "GORBACHEV" }.Select(n => new Sprite("Portrait_" + n)).ToArray();
+        panel.recipSprites = new[] { "STALIN", "LENIN", "PUTIN", "RASPUTIN", "GORBACHEV", "JFK" }.Select(n => new Sprite("Portrait_" + n)).ToArray();
         csp.orderPanel = panel;
         return csp;
     }

@@ -122,7 +122,7 @@ public class OrderPanel : MonoBehaviour
         }
         callerImg.color = Color.white;
 
-        // Recipients use their own array, so recipSprites needs five entries in this case order.
+        // Recipients use their own array, so recipSprites needs six entries in this case order.
         switch(ord.recipient)
         {
             case CharacterEnum.STALIN:
@@ -140,6 +140,9 @@ public class OrderPanel : MonoBehaviour
             case CharacterEnum.GORBACHEV:
                 recipImg.sprite = recipSprites[4];
                 break;           
+            case CharacterEnum.JFK:
+                recipImg.sprite = recipSprites[5];
+                break;
             
         }
         recipImg.color = Color.white;

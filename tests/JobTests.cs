@@ -125,7 +125,7 @@ public class JobTests : Harness
     [Fact]
     public void CallRingsShowsPortraitsAndSucceedsAlongThePluggedWires()
     {
-        LevelManager lm = Level("[" + Call(1, "NIXON", "STALIN") + "]", setup: () => GlobalGameSettings.soundEffectVolumeMultiplier = 0.5f);
+        LevelManager lm = Level("[" + Call(1, "NIXON", "STALIN") + "," + Call(9, "LINCOLN", "JFK") + "]", setup: () => GlobalGameSettings.soundEffectVolumeMultiplier = 0.5f);
         WireNixonTo("STALIN");
         Wait(1.5f);
         Assert.Equal("PhoneRing", Get<AudioSource>("SoundEffectPlayer").lastOneShot.name);
@@ -139,6 +139,8 @@ public class JobTests : Harness
         Assert.Equal(1, Completed);
         Assert.Equal(1, Private<LevelManager.LevelResults>(lm, "curLevelResults").bestStreak);
         Assert.Empty(Object.FindObjectsOfType<CallDot>());
+        Wait(3);
+        Assert.Equal("Portrait_JFK", Get<Image>("Slot1Recipient").sprite.name);
     }
 
     [Fact]
