@@ -6,7 +6,7 @@ public static class MathUtils {
 		Vector2 movePos;
 
 		// Result is relative to the parent rect, since that is what localPosition is measured in.
-		RectTransformUtility.ScreenPointToLocalPointInRectangle(myRectTransform.parent as RectTransform, worldPos, camera, out movePos);
+		RectTransformUtility.ScreenPointToLocalPointInRectangle(myRectTransform.parent as RectTransform, RectTransformUtility.WorldToScreenPoint(camera, worldPos), camera, out movePos);
 
 		return movePos;
 	}

@@ -137,9 +137,9 @@ public class TouchProxy : MonoBehaviour
 							mouseTouchRegistree = hitRegistree;
 						}
 						else {
-							// Dictionary.Add throws if this finger already has an entry. The entry
-							// is only removed on Ended or Canceled.
-							activeRegistrees.Add(fingerID, hitRegistree);
+							// The entry is only removed on Ended or Canceled, and an end missed while
+							// no raycaster was set leaves it behind, so a new touch replaces it.
+							activeRegistrees[fingerID] = hitRegistree;
 						}
 
 						// Touch data and the touched flag are set before OnTouchBegin, so the
@@ -167,7 +167,7 @@ public class TouchProxy : MonoBehaviour
 				mouseTouchRegistree.OnTouchEnd();
 				mouseTouchRegistree = null;
 			}
-			else if (activeRegistrees.ContainsKey(fingerID)) {
+			else if (!isMouseTouch && activeRegistrees.ContainsKey(fingerID)) {
 				activeRegistrees[fingerID].SetTouched(false);
 				activeRegistrees[fingerID].OnTouchEnd();
 				activeRegistrees.Remove(fingerID);
@@ -182,7 +182,7 @@ public class TouchProxy : MonoBehaviour
 				mouseTouchRegistree.UpdateTouch(t);
 				mouseTouchRegistree.OnTouchContinue();
 			}
-			else if (activeRegistrees.ContainsKey(fingerID)) {
+			else if (!isMouseTouch && activeRegistrees.ContainsKey(fingerID)) {
 				activeRegistrees[fingerID].UpdateTouch(t);
 				activeRegistrees[fingerID].OnTouchContinue();
 			}

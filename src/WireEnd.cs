@@ -233,6 +233,7 @@ public class WireEnd : TouchRegistree
         // Static pins the end in the hole so wire physics cannot pull it out.
         rb.bodyType = RigidbodyType2D.Static;
         rb.constraints = RigidbodyConstraints2D.FreezeRotation;
+        overstretched = false;
         nearestHoleIndicatorImg.color = ColorUtils.transparent;
         wireEndImg.sprite = pluggedInSprite;
         wireEndImgRT.localRotation = Quaternion.Euler(0, 0, 0);
@@ -246,6 +247,8 @@ public class WireEnd : TouchRegistree
         // loses a traveling call.
         rb.bodyType = RigidbodyType2D.Dynamic;
         rb.constraints = RigidbodyConstraints2D.None;
+        // An end no longer dragged is no longer overstretched, so a running timer stops.
+        overstretched = false;
         if (curConnectedHole != null)
         {
             curConnectedHole.SetConnectedWireEnd(null);
@@ -259,8 +262,8 @@ public class WireEnd : TouchRegistree
     }
 
     /// <summary>
-    /// Counts while the drag stays overstretched; any frame back in range cancels it. If time runs
-    /// out the other end pops loose.
+    /// Counts while the drag stays overstretched; any frame back in range, or the end dropped or
+    /// plugged, cancels it. If time runs out the other end pops loose.
     /// </summary>
     IEnumerator OverstretchedTimer()
     {
@@ -344,8 +347,8 @@ public class WireEnd : TouchRegistree
         }
         myWire.KillMyDot();
         SetState(WireEndState.LOOSE);
-        // The force goes to the other end, not this one.
-        otherEnd.rb.AddForce(popVector);
+        // The ejected end itself is pushed upward by popVector.
+        rb.AddForce(popVector);
         SoundEffectPlayer.PlaySound(popSound);
     }
 

@@ -225,6 +225,12 @@ public class WireRules : Harness
     {
         Level("[]");
         WireEnd other = Get<WireEnd>("Wire3End2");
+        // Let go before the time is up, the other end stays in.
+        Do("press Wire3End1");
+        Input.SetPointer(new Vector2(100, 650), true);
+        Wait(0.2f);
+        Do("release", "wait 0.5");
+        Assert.Equal(WireEnd.WireEndState.PLUGGED_IN, other.GetState());
         Do("press Wire3End1");
         Input.SetPointer(new Vector2(100, 650), true);
         Wait(0.2f);

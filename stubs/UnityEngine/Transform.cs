@@ -77,5 +77,8 @@ namespace UnityEngine
             localPoint = screenPoint - (Vector2)rect.position;
             return true;
         }
+
+        // The stand-in's cameras draw world units one to one on screen pixels.
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => worldPoint;
     }
 }
