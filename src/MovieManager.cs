@@ -376,7 +376,11 @@ public class MovieManager : MonoBehaviour
         if (waitForSkipCoroutine != null)
         {
             StopCoroutine(waitForSkipCoroutine);
-            StartCoroutine(ImageUtils.FadeTextAlpha(tapToSkipText, tapToSkipTextFadeTime, 1f, 0f));
+            // The prompt fades from where it is, and the window closes, so the next movie needs
+            // two presses again.
+            waitForSkipCoroutine = null;
+            recentInput = false;
+            StartCoroutine(ImageUtils.FadeTextAlpha(tapToSkipText, tapToSkipTextFadeTime, tapToSkipText.color.a, 0f));
         }
         blackScreen.raycastTarget = false;
 

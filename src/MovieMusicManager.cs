@@ -10,6 +10,7 @@ public class MovieMusicManager : MonoBehaviour
 {
     private static MovieMusicManager instance;
     private MovieMusicEvent curEvent;
+    private Coroutine curEventCoroutine;
 
     // Called on Awake
     void Awake()
@@ -32,7 +33,12 @@ public class MovieMusicManager : MonoBehaviour
 
     public static void ProcessEvent(MovieMusicEvent mEvent)
     {
-        instance.StartCoroutine(instance.ProcessMovieMusicEvent_Coroutine(mEvent));
+        // A newer event takes over the music, so the older one's track and fade-out are dropped.
+        if (instance.curEventCoroutine != null)
+        {
+            instance.StopCoroutine(instance.curEventCoroutine);
+        }
+        instance.curEventCoroutine = instance.StartCoroutine(instance.ProcessMovieMusicEvent_Coroutine(mEvent));
     }
 
     private IEnumerator ProcessMovieMusicEvent_Coroutine(MovieMusicEvent mEvent)
@@ -73,6 +79,8 @@ public class MovieMusicManager : MonoBehaviour
     {
         if (curEvent != null && !curEvent.continueAfterMovie)
         {
+            // The skipped event's wait for its fade-out time ends here, not in a later movie.
+            StopCoroutine(curEventCoroutine);
             MusicManager.FadeMusic(1f, MusicManager.GetVolume(), 0f);
             yield return TimeTools.WaitForSeconds_FramerateIndependent(1f);
             MusicManager.StopMusic();

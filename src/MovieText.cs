@@ -49,13 +49,15 @@ public class MovieText : MonoBehaviour
             
             yield return textBox.FadeText(tEvent.fadeInTime, 0f, 1f);
             // Typing runs alongside the timed wait below, so a long text can still be typing when
-            // the fade-out begins.
+            // the fade-out begins; it is stopped once the fade-out ends.
             writeCoroutine = textBox.WriteText(tEvent.text, false);
             StartCoroutine(writeCoroutine);
             // The hold time is totalDuration minus both fades. For example, 5 - 1 - 1 gives 3
             // seconds; a negative value depends on how TimeTools handles it.
             yield return TimeTools.WaitForSeconds_FramerateIndependent(tEvent.totalDuration - tEvent.fadeInTime - tEvent.fadeOutTime);
             yield return textBox.FadeText(tEvent.fadeOutTime, 1f, 0f);
+            // Typing that outlasts the text stops before the slot is freed for another one.
+            StopCoroutine(writeCoroutine);
         }
         else
         {

@@ -16,6 +16,7 @@ public class MusicManager : MonoBehaviour
     public StringMusicPair[] musicClips;
     private Dictionary<string, AudioClip> musicClipDict;
     private string curMusicName = string.Empty;
+    private Coroutine fadeCoroutine;
 
 
     private float rawVolume = 1; // the volume the person set, it will get overwritten by the volume multiplier, so we must save it separately
@@ -139,9 +140,16 @@ public class MusicManager : MonoBehaviour
         FadeMusic(duration, GetRawVolume(), 0);
     }
 
+    /// <summary>
+    /// A new fade replaces one still running, so the two never set the volume together.
+    /// </summary>
     public static void FadeMusic(float duration, float startVolume, float endVolume)
     {
-        instance.StartCoroutine(instance.FadeMusic_Coroutine(duration, startVolume, endVolume));
+        if (instance.fadeCoroutine != null)
+        {
+            instance.StopCoroutine(instance.fadeCoroutine);
+        }
+        instance.fadeCoroutine = instance.StartCoroutine(instance.FadeMusic_Coroutine(duration, startVolume, endVolume));
     }
 
     IEnumerator FadeMusic_Coroutine(float duration, float startVolume, float endVolume)

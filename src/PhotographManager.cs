@@ -36,13 +36,19 @@ public class PhotographManager : MonoBehaviour
     public IEnumerator ExecutePhotographEvent(PhotographEvent pe)
     {
 
-        if (this.photoPanel.GetState() != OnscreenOffscreenState.OFFSCREEN)
+        bool wasOnscreen = this.photoPanel.GetState() != OnscreenOffscreenState.OFFSCREEN;
+        if (wasOnscreen)
         {
             this.photoPanel.SetState(OnscreenOffscreenState.OFFSCREEN);
         }
 
         if (pe.enterOrExit == EnterExit.ENTER)
         {
+            // A photo on screen slides all the way out before the new one is set and slides in.
+            while (wasOnscreen && (Vector2)this.photoPanel.transform.localPosition != this.photoPanel.offscreenPos)
+            {
+                yield return null;
+            }
             this.photoPanel.SetImage(SpriteManager.GetPhotograph(pe.photographName));
             this.photoPanel.SetState(OnscreenOffscreenState.ONSCREEN);
         }

@@ -318,6 +318,13 @@ public class JobTests : Harness
         Assert.Equal(0, music.volume);
         MusicManager.StopMusic();
         Assert.False(MusicManager.IsPlaying());
+        // A new track started during a fade-out is not faded with the old one.
+        MusicManager.PlayMusic("NewsTheme", false);
+        MusicManager.FadeMusicOut(2);
+        Wait(0.5f);
+        MusicManager.PlayMusic("TitleScreen", true);
+        Wait(2);
+        Assert.Equal(0.5f, music.volume);
     }
 
     [Fact]

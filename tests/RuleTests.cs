@@ -313,6 +313,40 @@ public class MovieRules : Harness
     }
 
     [Fact]
+    public void TypingThatOutlastsItsTextStopsBeforeTheSlotIsUsedAgain()
+    {
+        Movie("Reused", "{'skipType':'NOT_SKIPPABLE','subEvents':[" +
+            "{'$type':'MovieTextEvent, Assembly-CSharp','startTime':0,'totalDuration':1,'text':'Long words typed slowly','typingText':true,'typingSoundName':'Typewriter','typingCharTime':0.2}," +
+            "{'$type':'MovieTextEvent, Assembly-CSharp','startTime':2,'totalDuration':3,'text':'Next'}]}");
+        Level("[" + Event("MovieEvent", 0, ",'movieDataName':'Reused'") + "," + Hold + "]");
+        Wait(4);
+        Assert.Equal("Next", Get<Text>("MovieText(Clone)").text);
+    }
+
+    /// <summary>A music event at a time, continuing after its movie or fading out a second before its end.</summary>
+    static string Music(float t, string name, bool continues) =>
+        $"{{'$type':'MovieMusicEvent, Assembly-CSharp','startTime':{t},'musicName':'{name}','loop':true,'continueAfterMovie':{continues.ToString().ToLower()},'fadeOutTime':1}}";
+
+    [Fact]
+    public void MusicEventsEndWithTheirOwnMovie()
+    {
+        const string text = "{'$type':'MovieTextEvent, Assembly-CSharp','startTime':0,'totalDuration':10,'text':'Words'}";
+        Movie("TwoTracks", "{'skipType':'NOT_SKIPPABLE','subEvents':[" + Music(0, "OpeningTheme", false) + "," + Music(2, "Suspense", true) + "," + text + "]}");
+        Movie("Skipped", "{'skipType':'SKIPPABLE','subEvents':[" + Music(0, "OpeningTheme", false) + "," + text + "]}");
+        Level("[" + string.Join(",", new[] { "TwoTracks", "Skipped", "MelvinNewsMovie" }.Select((m, i) => Event("MovieEvent", i, ",'movieDataName':'" + m + "'"))) + "," + Hold + "]");
+        AudioSource music = Get<AudioSource>("MusicManager");
+        // A newer music event takes over: the first one's fade-out time does not stop it.
+        Wait(10.5f);
+        Assert.Equal("Suspense", music.clip.name);
+        Assert.True(MusicManager.IsPlaying());
+        // A skipped movie's music waits no more, so it does not stop the news theme later on.
+        Do("wait 2", "key", "wait 0.2", "key", "wait 15");
+        Assert.True(MovieManager.MovieInProgress());
+        Assert.Equal("NewsTheme", music.clip.name);
+        Assert.True(MusicManager.IsPlaying());
+    }
+
+    [Fact]
     public void SkippableAfterTheFirstTimeOnceTheSaveDataMarksIt()
     {
         Play("Once", "SKIPPABLE_AFTER_FIRST_TIME", 5);
@@ -361,7 +395,10 @@ public class CutsceneRules : Harness
     public void ASecondPhotographTakesThePlaceOfTheFirst()
     {
         Level("[" + Event("CutsceneEvent", 0, ",'cutsceneSubEvents':[" + Photograph("Kremlin") + "," + Photograph("WhiteHouse") + "]") + "," + Hold + "]");
-        Do("wait 4", "key", "wait 4");
+        Do("wait 4", "key", "wait 0.6");
+        Assert.Equal("Kremlin", Get<Image>("PhotoPanel").sprite.name);
+        Assert.True(GameObject.Find("PhotoPanel").transform.localPosition.x < 500);
+        Wait(3.4f);
         Assert.Equal("WhiteHouse", Get<Image>("PhotoPanel").sprite.name);
         Assert.Equal((Vector3)Get<PhotographPanel>("PhotoPanel").onscreenPos, GameObject.Find("PhotoPanel").transform.localPosition);
     }
