@@ -20,29 +20,29 @@ public class LevelSelectManager : MonoBehaviour {
     }
 
     private void EnterLevel_Private(LevelID id) {
-        string levelName = "";
-        string startPoint = "";
+        string sceneName = "";
+        string levelScriptFilename = "";
 
         // IDs not listed leave both names empty and are still passed to EnterLevel.
         switch (id) {
             case LevelID.W2_1:
-                levelName = "MainLevel";
-                startPoint = "World2Level1";
+                sceneName = "MainLevel";
+                levelScriptFilename = "World2Level1";
                 break;
             case LevelID.W2_2:
-                levelName = "MainLevel";
-                startPoint = "World2Level2";
+                sceneName = "MainLevel";
+                levelScriptFilename = "World2Level2";
                 break;
             case LevelID.W2_3:
-                levelName = "MainLevel";
-                startPoint = "World2Level3";
+                sceneName = "MainLevel";
+                levelScriptFilename = "World2Level3";
                 break;
             case LevelID.W2_4:
-                levelName = "MainLevel";
-                startPoint = "World2Level4";
+                sceneName = "MainLevel";
+                levelScriptFilename = "World2Level4";
                 break;
         }
 
-        GameManager.EnterLevel(levelName, startPoint, true);
+        GameManager.EnterLevel(sceneName, levelScriptFilename, true);
     }
 }

@@ -22,16 +22,16 @@ public class Order
     public OrderPanel myPanel;
 
     /// <summary>
-    /// dMod sets the magenta flag and swMod the cyan flag, in that order.
+    /// magentaMod sets the magenta flag and cyanMod the cyan flag, in that order.
     /// </summary>
-    public Order(CharacterEnum c, CharacterEnum r, int distLevel, bool dMod, bool swMod)
+    public Order(CharacterEnum c, CharacterEnum r, int distLevel, bool magentaMod, bool cyanMod)
     {
         this.curState = OrderState.UNPLACED;
         this.recipient = r;
         this.caller = c;
         this.distortionLevel = distLevel;
-        this.wantsMagentaModifier = dMod;
-        this.wantsCyanModifier = swMod;
+        this.wantsMagentaModifier = magentaMod;
+        this.wantsCyanModifier = cyanMod;
         this.myPanel = null;
 
         Debug.Log("order constructor");

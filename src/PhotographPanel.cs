@@ -62,7 +62,7 @@ public class PhotographPanel : MonoBehaviour
             default:
                 // Only reachable with an enum value outside the two known states, such as a cast
                 // int.
-                throw new System.Exception("Invalid CutsceneElementScreenState passed to PhotographPanel!");
+                throw new System.Exception("Invalid OnscreenOffscreenState passed to PhotographPanel!");
         }
 
         // The state is recorded as the target straight away, so GetState reports the new state

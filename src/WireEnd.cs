@@ -209,7 +209,7 @@ public class WireEnd : TouchRegistree
                 break;
             default:
                 // Only reached if an undefined enum value is cast in.
-                throw new System.Exception("Invalid parameter passed to WireEndNew.SetState");
+                throw new System.Exception("Invalid parameter passed to WireEnd.SetState");
         }
     }
 
@@ -469,27 +469,27 @@ public class WireEnd : TouchRegistree
     public ConnectorHole FindNearestConnectorHole(bool touchingOnly = true)
     {
         ConnectorHole foundHole = null;
-        float foundHolePos = float.MaxValue;
+        float foundHoleDist = float.MaxValue;
 
         foreach (ConnectorHole hole in levelManager.connectorHoles)
         {
             if (curTouchingHoles.Contains(hole) || !touchingOnly)
             {
                 float tempdist = Vector2.Distance(rTrans.position, hole.GetRectTransform().position);
-                if (tempdist < foundHolePos)
+                if (tempdist < foundHoleDist)
                 {
                     if (otherEnd.curConnectedHole != null)
                     {
                         float otherEndDist = Vector2.Distance(otherEnd.transform.position, hole.transform.position);
                         if (otherEndDist < maxDistanceBetween)
                         {
-                            foundHolePos = tempdist;
+                            foundHoleDist = tempdist;
                             foundHole = hole;
                         }
                     }
                     else
                     {
-                        foundHolePos = tempdist;
+                        foundHoleDist = tempdist;
                         foundHole = hole;
                     }
                 }
