@@ -381,7 +381,7 @@ public class LevelManager : MonoBehaviour {
     }
 
     public void SpawnPrefabFromResources(string name) {
-        GameObject instance = Instantiate(Resources.Load("Prefabs/" + name)) as GameObject;
+        Instantiate(Resources.Load("Prefabs/" + name));
     }
 
     public bool MagentaModifierOn() {

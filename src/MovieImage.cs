@@ -34,7 +34,7 @@ public class MovieImage : MonoBehaviour {
         img.sprite = MovieManager.GetMovieSprite(imgEvent.imageName);
 
         RectTransform imgRT = img.GetComponent<RectTransform>();
-        imgRT.localScale = new Vector3(1f, 1f, 1f) * imgEvent.scale;
+        imgRT.localScale = Vector3.one * imgEvent.scale;
         img.preserveAspect = true;
 
         Vector2 startPoint = new Vector2(imgEvent.startPointX, imgEvent.startPointY);

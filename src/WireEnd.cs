@@ -182,7 +182,7 @@ public class WireEnd : TouchRegistree
                 // Freezes the body so physics does not pull it off the clamped position.
                 rb.constraints = RigidbodyConstraints2D.FreezeAll;
                 rb.angularVelocity = 0;
-                rb.velocity = new Vector2(0, 0);
+                rb.velocity = Vector2.zero;
             }
         }
         // Unplugged images follow the attached wire segment, turned 90 degrees times
@@ -236,7 +236,7 @@ public class WireEnd : TouchRegistree
         overstretched = false;
         nearestHoleIndicatorImg.color = ColorUtils.transparent;
         wireEndImg.sprite = pluggedInSprite;
-        wireEndImgRT.localRotation = Quaternion.Euler(0, 0, 0);
+        wireEndImgRT.localRotation = Quaternion.identity;
         wireEndImgRT.localScale = pluggedInImgScale;
         wireEndImgRT.pivot = pluggedInImgPivot;
     }
