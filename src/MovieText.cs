@@ -53,7 +53,7 @@ public class MovieText : MonoBehaviour
             writeCoroutine = textBox.WriteText(tEvent.text, false);
             StartCoroutine(writeCoroutine);
             // The hold time is totalDuration minus both fades. For example, 5 - 1 - 1 gives 3
-            // seconds; a negative value depends on how TimeTools handles it.
+            // seconds; a negative value ends the wait after one frame.
             yield return TimeTools.WaitForSeconds_FramerateIndependent(tEvent.totalDuration - tEvent.fadeInTime - tEvent.fadeOutTime);
             yield return textBox.FadeText(tEvent.fadeOutTime, 1f, 0f);
             // Typing that outlasts the text stops before the slot is freed for another one.

@@ -25,8 +25,7 @@ public class TutorialFirstCall : TutorialBase
 
     void Start()
     {
-        // arrowRT is inherited; it is cached here because the base class code shown does not set
-        // it.
+        // arrowRT is inherited; it is set here because the base class does not set it.
         arrowRT = arrowImg.rectTransform;
         fingerImgRT = fingerImg.rectTransform;
     }
